@@ -1,0 +1,7 @@
+using UnityEngine;
+using TMPro;
+public class InteractUiHandler : MonoBehaviour
+{
+    public GameObject _interactPanel;
+    public TMP_Text interactObjectNameText;
+}

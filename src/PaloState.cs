@@ -1,0 +1,5 @@
+public enum PaloState
+{
+    Moving,
+    Attacking
+}

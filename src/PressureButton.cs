@@ -1,0 +1,54 @@
+/*
+ * A plate that fires onPressEvent when a collider touches it and onDepressEvent when a collider
+ * leaves, swapping its sprite to match.
+ */
+using UnityEngine;
+using UnityEngine.Assertions.Must;
+using UnityEngine.Events;
+
+public class PressureButton : MonoBehaviour
+{
+    [SerializeField] private UnityEvent onPressEvent;
+    [SerializeField] private UnityEvent onDepressEvent;
+    [SerializeField] private Sprite activeSprite;
+    [SerializeField] private Sprite unactiveSprite;
+
+    /// <summary>
+    /// This flag means each event fires only on a real change, so a second contact while pressed,
+    /// or an exit while already released, does nothing.
+    /// </summary>
+    private bool pressed;
+
+    private void OnCollisionEnter2D(Collision2D collision)
+    {
+        PressButton();
+    }
+
+    private void OnCollisionExit2D(Collision2D collision)
+    {
+        UnpressBtn();
+    }
+
+    private void PressButton()
+    {
+        if (pressed)
+        {
+            return;
+        }
+        // Listeners run before the flag and sprite change.
+        onPressEvent.Invoke();
+        pressed = true;
+        GetComponent<SpriteRenderer>().sprite = activeSprite;
+    }
+
+    private void UnpressBtn()
+    {
+        if (!pressed)
+        {
+            return;
+        }
+        onDepressEvent.Invoke();
+        pressed = false;
+        GetComponent<SpriteRenderer>().sprite = unactiveSprite;
+    }
+}
