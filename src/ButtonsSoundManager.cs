@@ -11,6 +11,7 @@ public class ButtonsSoundManager : MonoBehaviour
         if(Instance != null)
         {
             Destroy(Instance.gameObject);
+            SceneManager.activeSceneChanged -= Instance.OnSceneChanged;
         }
         Instance = this;
         DontDestroyOnLoad(gameObject);

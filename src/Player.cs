@@ -3,6 +3,7 @@
  * reference that other scripts can read.
  */
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 [RequireComponent(typeof(Movement))]
 public class Player : MonoBehaviour
@@ -27,6 +28,6 @@ public class Player : MonoBehaviour
 
     public void ReplayMenu()
     {
-
+        SceneManager.LoadScene(SceneManager.GetActiveScene().name);
     }
 }

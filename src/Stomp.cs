@@ -28,7 +28,7 @@ public class Stomp : MonoBehaviour
         for(int i = 0; i < _maxColumnCount; i++)
         {
             StartCoroutine(CreateColumn(i));
-            yield return new WaitForSeconds(0.3f);
+            yield return new WaitForSeconds(_spawnColumnTimeDifference);
         }
     }
 
