@@ -22,7 +22,7 @@ for (string line; (line = Console.ReadLine()) != null; Report())
     string[] word = line.Split(' ', StringSplitOptions.RemoveEmptyEntries).Append("").ToArray();
     Player player = Player.Instance;
     InputAction.CallbackContext Press(object value) => new InputAction.CallbackContext(InputActionPhase.Started, value);
-    bool hasNumber = float.TryParse(word[^1] == "" ? word.ElementAtOrDefault(1) : null, out float number);
+    bool hasNumber = float.TryParse(word.ElementAtOrDefault(1), out float number);
     GameObject named = GameObject.Find(word.ElementAtOrDefault(1) ?? "");
     switch (word[0])
     {
