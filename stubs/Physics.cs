@@ -81,12 +81,10 @@ public static class Physics2D
                 body.transform.position += new Vector3(Sweep(own, live, 0, body.linearVelocity.x * Time.deltaTime), 0);
                 body.transform.position += new Vector3(0, Sweep(own, live, 1, body.linearVelocity.y * Time.deltaTime));
             }
-            foreach (BoxCollider2D other in live.Where(c => own && c.gameObject != own.gameObject && !touching.Contains((c, own))))
+            float[] box = own?.Box();
+            foreach (BoxCollider2D other in live.Where(c => own && c.gameObject != own.gameObject && !touching.Contains((c, own)) && Overlap(box, c.Box(), Epsilon)))
             {
-                if (Overlap(own.Box(), other.Box(), Epsilon))
-                {
-                    touching.Add((own, other));
-                }
+                touching.Add((own, other));
             }
         }
         HashSet<(BoxCollider2D, BoxCollider2D)> before = _contacts;
@@ -98,10 +96,11 @@ public static class Physics2D
     // How far a solid box moves along the axis before it meets a solid box that it does not overlap yet.
     private static float Sweep(BoxCollider2D own, BoxCollider2D[] live, int axis, float delta)
     {
+        float[] box = own?.Box(), moved = own?.Box(axis, delta);
         foreach (BoxCollider2D other in live.Where(c => own && !own.isTrigger && !c.isTrigger && c.gameObject != own.gameObject))
         {
-            float[] box = own.Box(), blocker = other.Box();
-            if (!Overlap(box, blocker, -Epsilon) && Overlap(own.Box(axis, delta), blocker, -Epsilon))
+            float[] blocker = other.Box();
+            if (!Overlap(box, blocker, -Epsilon) && Overlap(moved, blocker, -Epsilon))
             {
                 delta = delta > 0 ? Math.Min(delta, blocker[axis] - box[axis + 2]) : Math.Max(delta, blocker[axis + 2] - box[axis]);
             }
