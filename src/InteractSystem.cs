@@ -62,7 +62,7 @@ public class InteractSystem : MonoBehaviour
 
     public void OnInteract(InputAction.CallbackContext context)
     {
-        if (!_curInteractObject)
+        if (!_curInteractObject || !_canInteract)
         {
             return;
         }
@@ -70,9 +70,8 @@ public class InteractSystem : MonoBehaviour
         if (context.started)
         {
             _curInteractObject.Interact();
+            _player.animator.Play(_curInteractObject.interactAnimationName);
         }
-
-        _player.animator.Play(_curInteractObject.interactAnimationName);
     }
 
     #region Locking and Unlocking InterectSystem

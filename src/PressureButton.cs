@@ -1,6 +1,6 @@
 /*
- * A plate that fires onPressEvent when a collider touches it and onDepressEvent when a collider
- * leaves, swapping its sprite to match.
+ * A plate that fires onPressEvent when a collider touches it and onDepressEvent when the last
+ * collider leaves, swapping its sprite to match.
  */
 using UnityEngine;
 using UnityEngine.Assertions.Must;
@@ -18,15 +18,20 @@ public class PressureButton : MonoBehaviour
     /// or an exit while already released, does nothing.
     /// </summary>
     private bool pressed;
+    private int contacts;
 
     private void OnCollisionEnter2D(Collision2D collision)
     {
+        contacts++;
         PressButton();
     }
 
     private void OnCollisionExit2D(Collision2D collision)
     {
-        UnpressBtn();
+        if (--contacts == 0)
+        {
+            UnpressBtn();
+        }
     }
 
     private void PressButton()

@@ -40,7 +40,7 @@ public class SoundScript : MonoBehaviour
         }
         if (!sound.defaultLoop || customTime)
         {
-            StartCoroutine(SoundTimer(customTime ? time : sound.clip.length));
+            StartCoroutine(SoundTimer(customTime ? time : sound.clip.length / Mathf.Abs(_audioSource.pitch)));
         }
     }
 

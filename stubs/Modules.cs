@@ -80,10 +80,9 @@ namespace UnityEngine.InputSystem
         {
             private readonly object _value;
 
-            public CallbackContext(InputActionPhase phase, object value) => (this.phase, _value) = (phase, value);
+            public CallbackContext(InputActionPhase phase, object value) => (started, _value) = (phase == InputActionPhase.Started, value);
 
-            public InputActionPhase phase { get; }
-            public bool started => phase == InputActionPhase.Started;
+            public bool started { get; }
 
             public T ReadValue<T>() where T : struct => _value is T value ? value : default;
         }

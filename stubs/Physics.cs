@@ -114,7 +114,9 @@ public static class Physics2D
     private static void Notify(Collider2D a, Collider2D b, string phase)
     {
         bool trigger = a.isTrigger || b.isTrigger;
-        a.gameObject.Broadcast(trigger ? $"OnTrigger{phase}2D" : $"OnCollision{phase}2D", trigger ? b : new Collision2D { collider = b });
-        b.gameObject.Broadcast(trigger ? $"OnTrigger{phase}2D" : $"OnCollision{phase}2D", trigger ? a : new Collision2D { collider = a });
+        foreach (var (self, other) in new[] { (a, b), (b, a) })
+        {
+            self.gameObject.Broadcast(trigger ? $"OnTrigger{phase}2D" : $"OnCollision{phase}2D", trigger ? other : new Collision2D { collider = other });
+        }
     }
 }

@@ -196,7 +196,10 @@ public class Jobs
         Player second = MakePlayer(2.5f);
         Engine.Step();
         Assert.Equal((1, false, true), (presses, Closed(door), (bool)plate.GetComponent<SpriteRenderer>().sprite));
-        player.transform.position = second.transform.position = new Vector3(-5, 0);
+        player.transform.position = new Vector3(-5, 0);
+        Engine.Step();
+        Assert.False(Closed(door));
+        second.transform.position = player.transform.position;
         Engine.Step();
         Assert.Equal((1, true, false), (presses, Closed(door), (bool)plate.GetComponent<SpriteRenderer>().sprite));
     }
