@@ -15,7 +15,7 @@ public class EnemyScript : MonoBehaviour
     [SerializeField] private float speed;
 
     private Transform target; //Patrolling target
-    private bool _spotedAPlayer;
+    private bool _spottedAPlayer;
 
     [SerializeField] private LayerMask _seeLayerMask;
 
@@ -32,7 +32,7 @@ public class EnemyScript : MonoBehaviour
 
     private void Update()
     {
-        if(_spotedAPlayer)
+        if(_spottedAPlayer)
         {
             return;
         }
@@ -80,7 +80,7 @@ public class EnemyScript : MonoBehaviour
             Debug.Log("Player");
             StopAllCoroutines();
             _animator.Play("Spoted");
-            _spotedAPlayer = true;
+            _spottedAPlayer = true;
             SpottedAPlayer();
         }
     }

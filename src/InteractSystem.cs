@@ -74,7 +74,7 @@ public class InteractSystem : MonoBehaviour
         }
     }
 
-    #region Locking and Unlocking InterectSystem
+    #region Locking and Unlocking InteractSystem
     private void CanInteract()
     {
         _canInteract = true;

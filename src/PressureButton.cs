@@ -30,7 +30,7 @@ public class PressureButton : MonoBehaviour
     {
         if (--contacts == 0)
         {
-            UnpressBtn();
+            UnpressButton();
         }
     }
 
@@ -46,7 +46,7 @@ public class PressureButton : MonoBehaviour
         GetComponent<SpriteRenderer>().sprite = activeSprite;
     }
 
-    private void UnpressBtn()
+    private void UnpressButton()
     {
         if (!pressed)
         {

@@ -39,7 +39,7 @@ public class SoundManager : MonoBehaviour
                 {
                     soundScript = newSound.GetComponent<SoundScript>();
                 }
-                soundScript.SetUpSpund(sound);
+                soundScript.SetUpSound(sound);
                 return soundScript;
             }
         }

@@ -8,7 +8,7 @@ public class SoundScript : MonoBehaviour
     private Sound _sound;
     private bool _loop;
 
-    public void SetUpSpund(Sound sound, bool customTime = false, float time = 0)
+    public void SetUpSound(Sound sound, bool customTime = false, float time = 0)
     {
         _sound = sound;
 
