@@ -3,7 +3,6 @@
  * collider leaves, swapping its sprite to match.
  */
 using UnityEngine;
-using UnityEngine.Assertions.Must;
 using UnityEngine.Events;
 
 public class PressureButton : MonoBehaviour

@@ -89,14 +89,6 @@ namespace UnityEngine.InputSystem
     }
 }
 
-namespace UnityEngine.Assertions.Must
-{
-    // PressureButton imports this namespace and uses nothing from it.
-    public static class MustExtensions
-    {
-    }
-}
-
 namespace TMPro
 {
     public class TMP_Text : UnityEngine.MonoBehaviour
