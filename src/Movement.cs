@@ -40,15 +40,18 @@ public class Movement : MonoBehaviour
 
         float direction = context.ReadValue<float>();
         Transform nearestExit = null;
+        float nearestDistance = 0;
 
         foreach (Stairs stairs in Stairs.curStairs)
         {
             foreach (Transform exit in stairs._exitPositions)
             {
                 bool thatWay = (exit.position.y - transform.position.y) * direction > 0;
-                if (thatWay && (!nearestExit || Vector2.Distance(transform.position, exit.position) < Vector2.Distance(transform.position, nearestExit.position)))
+                float distance = Vector2.Distance(transform.position, exit.position);
+                if (thatWay && (!nearestExit || distance < nearestDistance))
                 {
                     nearestExit = exit;
+                    nearestDistance = distance;
                 }
             }
         }
